@@ -78,9 +78,8 @@ public class PlayerController : MonoSingleton<PlayerController>
             if (timeCount < 0)
             {
                 timeCount = initialTimeCount;
-                // Uses a fixed 110 to 360 Hz range, so this reads the same range regardless of
-                // _minFreq and _maxFreq.
-                currentPitch = Analyzer.Instance.GetPitch(110f, 360f);
+                // Reads the pitch range chosen by SetFreq, 110 to 330 Hz until one is chosen.
+                currentPitch = Analyzer.Instance.GetPitch(_minFreq, _maxFreq);
                 
                 
             }
@@ -119,6 +118,9 @@ public class PlayerController : MonoSingleton<PlayerController>
             
             MonoSingleton<AudioManager>.Instance.audioSource.clip = MonoSingleton<AudioManager>.Instance.hit;
             MonoSingleton<AudioManager>.Instance.audioSource.Play();
+
+            transform.position = MonoSingleton<CreateByData>.Instance.ReturnPosByObject(collision.gameObject);
+            StartCoroutine(BackToMiddle());
 
             // Removing the wall prevents a second hit from the same obstacle.
             Destroy(collision.gameObject);

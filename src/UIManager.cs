@@ -40,6 +40,7 @@ public class UIManager : MonoBehaviour
                               MonoSingleton<CreateByData>.Instance.prepareDis) /
                              ((MonoSingleton<CreateByData>.Instance.scoreHeight.Length - 1) *
                               MonoSingleton<CreateByData>.Instance.width);
+            PlayerSuccess();
             scoreNum.text = "" + MonoSingleton<PlayerController>.Instance.score;
             
             
