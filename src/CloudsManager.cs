@@ -26,7 +26,7 @@ public class CloudsManager : MonoSingleton<CloudsManager>
             if (timeCount <= 0)
             {
 
-                timeCount = initialTimeCount + Random.Range(0, 1);
+                timeCount = initialTimeCount + Random.Range(0f, 1f);
 
 
                 // Spawned 15 units ahead of the player. The integer Range excludes its maximum, so

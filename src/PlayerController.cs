@@ -134,7 +134,7 @@ public class PlayerController : MonoSingleton<PlayerController>
 
     void OnTriggerEnter2D(Collider2D collision)
     {
-        GameObject par = Instantiate(parSphere, Vector3.zero, Quaternion.identity, collision.transform);
+        GameObject par = Instantiate(parSphere, collision.transform.position, Quaternion.identity);
         Destroy(par, 1);
         
         if (collision.gameObject.CompareTag("food"))

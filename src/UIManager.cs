@@ -93,8 +93,7 @@ public class UIManager : MonoBehaviour
             playerDeadPanel.SetActive(true);
             // Switching to Menu stops play updates and scoring, and re-enables voice commands.
             MonoSingleton<GameManager>.Instance.state = GameState.Menu;
-            // Copies the displayed, eased score, which can lag the actual score.
-            deadScore.text = scoreNum.text;
+            deadScore.text = "" + MonoSingleton<PlayerController>.Instance.score;
             MonoSingleton<AudioManager>.Instance.audioSource.clip = MonoSingleton<AudioManager>.Instance.fail;
             MonoSingleton<AudioManager>.Instance.audioSource.Play();
         }
@@ -109,7 +108,7 @@ public class UIManager : MonoBehaviour
 
             MonoSingleton<GameManager>.Instance.state = GameState.Menu;
             playerSuccessPanel.SetActive(true);
-            successScore.text = scoreNum.text;
+            successScore.text = "" + MonoSingleton<PlayerController>.Instance.score;
             MonoSingleton<AudioManager>.Instance.audioSource.clip = MonoSingleton<AudioManager>.Instance.success;
             MonoSingleton<AudioManager>.Instance.audioSource.Play();
 

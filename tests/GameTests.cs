@@ -181,6 +181,9 @@ public class GameTests
         Engine.Send("click StartButton");
         Engine.Send("click PauseButton");
         var food = GameObject.FindGameObjectWithTag("food");
+        // Two hearts may share a column; one is taken.
+        var hearts = Pieces.Cast<Transform>().Where(t => t.gameObject.CompareTag("heal")).ToList();
+        UnityEngine.Object.Destroy(hearts[1].gameObject);
         Player.transform.position = food.transform.position;
         Engine.Step(0.1f);
 
@@ -189,7 +192,7 @@ public class GameTests
         Assert.Equal("eat", Sound.name);
         Assert.True(Player.transform.GetChild(0).GetComponent<ParticleSystem>().isPlaying);
 
-        Player.transform.position = GameObject.FindGameObjectWithTag("heal").transform.position - new Vector3(0, 0.4f, 0);
+        Player.transform.position = hearts[0].position - new Vector3(0, 0.4f, 0);
         Engine.Step(0.1f);
 
         Assert.Equal(4, Player.health);
@@ -215,10 +218,10 @@ public class GameTests
         Assert.InRange(UI.progress.value, 0.527f, 0.529f);
 
         Player.transform.position = new Vector3(111, 0, 0);
-        var shown = UI.scoreNum.text;
+        var score = Player.score;
         Engine.Step(0.1f);
         Assert.Equal("success", Sound.name);
-        Assert.Equal(shown, UI.successScore.text);
+        Assert.Equal("" + score, UI.successScore.text);
         Assert.Contains("Menu", Screen);
         Assert.EndsWith("GameplayUI|SuccessPanel", Screen);
     }
