@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading;
@@ -16,6 +17,7 @@ public class GameTests
     static string Screen => MonoSingleton<ScreenPrinter>.Instance.Line();
     static AudioClip Sound => MonoSingleton<AudioManager>.Instance.audioSource.clip;
     static Transform Pieces => MonoSingleton<CreateByData>.Instance.sceneParent;
+    static List<Transform> Tagged(string tag) => Pieces.Cast<Transform>().Where(t => t.gameObject.CompareTag(tag)).ToList();
 
     // The scene as the program builds it, after its first frame, with the microphone hearing a
     // tone of the given frequency (silence for 0).
@@ -107,8 +109,8 @@ public class GameTests
     {
         Load();
         var level = MonoSingleton<CreateByData>.Instance;
-        var walls = Pieces.Cast<Transform>().Where(t => t.gameObject.CompareTag("wall")).ToList();
-        var hearts = Pieces.Cast<Transform>().Where(t => t.gameObject.CompareTag("heal")).ToList();
+        var walls = Tagged("wall");
+        var hearts = Tagged("heal");
 
         Assert.Equal(42, walls.Count);
         Assert.Equal(21, walls.Select(w => w.position.x).Distinct().Count());
@@ -182,7 +184,7 @@ public class GameTests
         Engine.Send("click PauseButton");
         var food = GameObject.FindGameObjectWithTag("food");
         // Two hearts may share a column; one is taken.
-        var hearts = Pieces.Cast<Transform>().Where(t => t.gameObject.CompareTag("heal")).ToList();
+        var hearts = Tagged("heal");
         UnityEngine.Object.Destroy(hearts[1].gameObject);
         Player.transform.position = food.transform.position;
         Engine.Step(0.1f);
