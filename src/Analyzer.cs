@@ -72,9 +72,7 @@ public class Analyzer : MonoBehaviour
         }
         
         // 0 at min and 1 at max. With 110..360 Hz, 235 Hz gives 0.5.
-        var f = (_freq - min)/(max - min);
-          
-        return f;
+        return (_freq - min)/(max - min);
     }
     
     /// <summary>
@@ -190,8 +188,7 @@ public class Analyzer : MonoBehaviour
         var nac = NAC(data);
         var period = Period(nac, useInterpolation);
         // The period is in samples. A lag of 80 at 16000 Hz gives 200 Hz.
-        var frequency = sampleRate / period;
-        return frequency;
+        return sampleRate / period;
     }
 
     #endregion
