@@ -29,7 +29,7 @@ public class Analyzer : MonoBehaviour
         {
             // Overwrites the previous estimate on every buffer, so only the most recent buffer
             // counts.
-            _freq = DetectFrequency(ToFloatArray(args.Buffer[..args.BytesRecorded]), 16000, true);
+            _freq = DetectFrequency(ToFloatArray(args.Buffer[..args.BytesRecorded]), _capture.WaveFormat.SampleRate, true);
         };
     }
 
